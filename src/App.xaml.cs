@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace dialogannahme.config
+{
+    public partial class App : Application
+    {
+    }
+}
