@@ -51,9 +51,9 @@ namespace dialogannahme.config
             {
                 if (_xDocument != null)
                 {
-                    // Throws if the loaded file lacks either element; only files with both
-                    // configuration and dataLocation get past this line.
-                    _xDocument.Element("configuration").Element("dataLocation").Value = txtPath.Text;
+                    // Replaces dataLocation, or adds it under configuration when the file lacks it;
+                    // the other children stay.
+                    _xDocument.Element("configuration").SetElementValue("dataLocation", txtPath.Text);
                     try
                     {
                         _xDocument.Save(_configFile);
