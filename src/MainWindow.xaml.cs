@@ -35,11 +35,13 @@ namespace dialogannahme.config
 
         private void Button_Click_Browse(object sender, RoutedEventArgs e)
         {
-            var fbd = new FolderBrowserDialog();
-            DialogResult result = fbd.ShowDialog();
-            if (result == System.Windows.Forms.DialogResult.OK)
+            using (var fbd = new FolderBrowserDialog())
             {
-                txtPath.Text = fbd.SelectedPath;
+                DialogResult result = fbd.ShowDialog();
+                if (result == System.Windows.Forms.DialogResult.OK)
+                {
+                    txtPath.Text = fbd.SelectedPath;
+                }
             }
         }
 
