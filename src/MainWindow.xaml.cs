@@ -114,7 +114,7 @@ namespace dialogannahme.config
             _configFile = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + @"\msdas.config";
         }
 
-        private void Button_Click_2(object sender, RoutedEventArgs e)
+        private void Button_Click_Cancel(object sender, RoutedEventArgs e)
         {
             Close();
         }
