@@ -37,8 +37,7 @@ namespace dialogannahme.config
         {
             using (var fbd = new FolderBrowserDialog())
             {
-                DialogResult result = fbd.ShowDialog();
-                if (result == System.Windows.Forms.DialogResult.OK)
+                if (fbd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     txtPath.Text = fbd.SelectedPath;
                 }
@@ -111,7 +110,7 @@ namespace dialogannahme.config
             {
                 throw new NullReferenceException();
             }
-            _configFile = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + @"\msdas.config";
+            _configFile = directoryName + @"\msdas.config";
         }
 
         private void Button_Click_Cancel(object sender, RoutedEventArgs e)
